@@ -48,7 +48,8 @@ public static class Program
                     Object.FindObjectOfType<MainMenu>().OnPressButton();
                 break;
             case "quit":
-                // The menu's Quit button can't call MainMenu.OnPressQuit, which is private.
+                if (GameObject.Find("Quit"))
+                    Object.FindObjectOfType<MainMenu>().OnPressQuit();
                 break;
             case "menu":
                 if (GameObject.Find("Menu"))

@@ -12,7 +12,7 @@ public class MainMenu : MonoBehaviour
         SceneManager.LoadScene(loadLevel);
     }
 
-    private void OnPressQuit()
+    public void OnPressQuit()
     {
         Application.Quit();
     }

@@ -38,6 +38,13 @@ public class GameTests
     }
 
     [Fact]
+    public void QuitOnTheMenuQuitsTheApplication()
+    {
+        Program.Run("quit");
+        Assert.True(Application.quitRequested);
+    }
+
+    [Fact]
     public void MusicPlaysItsQueueInOrderAndPausesAndPlaysOneShots()
     {
         Assert.Equal("intro", Music.clip.name);
