@@ -38,8 +38,7 @@ public class Npc : Human
     {
         base.Pounce(targetPosition);
 
-        // Recruits every unrecruited Npc within 15 units of a point 10 above. These recruits are
-        // not added to GameManager.TotalPeopleHugged.
+        // Recruits every unrecruited Npc within 15 units of a point 10 above.
         Collider[] overlaps = Physics.OverlapSphere(new Vector3(transform.position.x, transform.position.y + 10, transform.position.z), 15);
 
         foreach (Collider c in overlaps)
@@ -53,6 +52,7 @@ public class Npc : Human
                     temp.inHordList = true;
                     temp.WanderReset();
                     temp.StartCoroutine(temp.LerpColour());
+                    FindObjectOfType<GameManager>().TotalPeopleHugged++;
                     myPlayer.horde.Add(temp);
                 }
             }

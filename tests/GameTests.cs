@@ -127,6 +127,22 @@ public class GameTests
     }
 
     [Fact]
+    public void HordePounceHugsPeopleNearAMemberAndWins()
+    {
+        Player player = Level();
+        Npc member = Person(1);
+        Lift(player, member.transform.position + new Vector3(0, 4, 0));
+        Program.Run("wait 0.1");
+        Lift(player, new Vector3(0, 0.5f, -120));
+        foreach (Npc person in Object.FindObjectsOfType<Npc>().Where(n => n != member))
+            Lift(person, member.transform.position + new Vector3(3, 0, 0));
+        Program.Run("mouse 0 0");
+        Program.Run("click");
+        Assert.Equal(6, Find<GameManager>().TotalPeopleHugged);
+        Assert.Equal(new Color(1, 1, 1, 100f / 255f), Find<Image>().color);
+    }
+
+    [Fact]
     public void PeopleFleeWhenNearWanderWhenFarAndStopInTheHorde()
     {
         Player player = Level();
