@@ -20,7 +20,6 @@ public class GameManager : MonoBehaviour
         Time.timeScale = 1f;
         // Needs an object named "Enemies"; each direct child is one person to hug.
         TotalPeopleHuggedToWin = GameObject.Find("Enemies").transform.childCount;
-        AudioManager.instance.audioClips.Remove(AudioManager.instance.introClip);
         AudioManager.QueeAudioClip(AudioManager.instance.loopClip);
         CurrentTime = timeUntilLost;
         OnLoseEvent += EndNow;

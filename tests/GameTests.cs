@@ -61,6 +61,18 @@ public class GameTests
     }
 
     [Fact]
+    public void LevelMusicFollowsTheIntroAndTheEndClipThenTheIntroFollowTheGame()
+    {
+        Level();
+        Program.Run("wait 4");
+        Assert.Equal("loop", Music.clip.name);
+        Program.Run("wait 86");
+        Assert.Equal("end", Music.clip.name);
+        Program.Run("wait 3.5");
+        Assert.Equal("intro", Music.clip.name);
+    }
+
+    [Fact]
     public void LevelCountsThePeopleAndCountsDownOnTheHud()
     {
         Level();
