@@ -58,9 +58,9 @@ namespace UnityEngine
     {
         readonly List<(AudioClip clip, float left)> oneShots = new List<(AudioClip, float)>();
         bool playing, paused;
+        float time;
 
         public AudioClip clip { get; set; }
-        public float time { get; private set; }
         public bool isPlaying => playing && !paused;
         public IEnumerable<AudioClip> playingOneShots => oneShots.ConvertAll(s => s.clip);
 

@@ -30,7 +30,6 @@ namespace UnityEngine
         public static void Frame(float seconds)
         {
             Time.frameCount++;
-            Time.unscaledDeltaTime = seconds;
             Time.deltaTime = seconds * Time.timeScale;
 
             for (List<MonoBehaviour> fresh; (fresh = Behaviours().Where(b => !b.started).ToList()).Count > 0; )
@@ -118,7 +117,6 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime { get; internal set; }
-        public static float unscaledDeltaTime { get; internal set; }
         public static float timeScale { get; set; } = 1;
         public static int frameCount { get; internal set; }
     }
@@ -179,7 +177,6 @@ namespace UnityEngine.SceneManagement
     public struct Scene
     {
         public string name;
-        public int buildIndex;
     }
 
     public class SceneManager
@@ -191,7 +188,7 @@ namespace UnityEngine.SceneManagement
         // The host adds each scene in build order, as code that builds it.
         public static void AddScene(string name, Action build) => scenes.Add((name, build));
 
-        public static Scene GetActiveScene() => new Scene { name = active < 0 ? null : scenes[active].name, buildIndex = active };
+        public static Scene GetActiveScene() => new Scene { name = active < 0 ? null : scenes[active].name };
 
         public static void LoadScene(int sceneBuildIndex) => pending = sceneBuildIndex;
 
