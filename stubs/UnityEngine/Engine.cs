@@ -16,9 +16,8 @@ namespace UnityEngine
 
         public static void Reset()
         {
-            foreach (GameObject o in objects)
+            foreach (GameObject o in objects.ToList())
                 Kill(o);
-            objects.Clear();
             doomed.Clear();
             coroutines.Clear();
             Time.timeScale = 1;
@@ -40,7 +39,7 @@ namespace UnityEngine
                     Send(b, "Start");
                 }
             }
-            foreach (MonoBehaviour b in Behaviours().ToList())
+            foreach (MonoBehaviour b in Behaviours())
             {
                 if (b.started && b.enabled && b.gameObject.activeInHierarchy)
                     Send(b, "Update");
@@ -63,12 +62,7 @@ namespace UnityEngine
 
         internal static void Flush()
         {
-            foreach (Object o in doomed.ToList())
-            {
-                if (o is GameObject g)
-                    objects.RemoveAll(x => g.Tree().Contains(x));
-                Kill(o);
-            }
+            doomed.ForEach(Kill);
             doomed.Clear();
         }
 
@@ -85,6 +79,7 @@ namespace UnityEngine
                 {
                     x.destroyed = true;
                     x.components.ForEach(c => c.destroyed = true);
+                    objects.Remove(x);
                 }
                 g.transform.parent = null;
             }
