@@ -14,7 +14,7 @@ public class FleeNFear : MonoBehaviour
     public float fleeDesiredVelocity;
     public float seekDesiredVelocity;
     public float maxSpeed;
-    float maxForce;
+    public float maxForce;
     public float maxVelocity;
     float mass;
     public float radius;
@@ -35,9 +35,9 @@ public class FleeNFear : MonoBehaviour
         {
             currVelocity = targetOb.GetComponent<Rigidbody>().velocity;
 
-            // Points from this object toward the player; Normalize gives zero when the two
+            // Points from the player toward this object; Normalize gives zero when the two
             // positions coincide.
-            dVelocity = Vector3.Normalize(playerPos - myTrans) * maxVelocity;
+            dVelocity = Vector3.Normalize(myTrans - playerPos) * maxVelocity;
 
             steering = dVelocity - currVelocity;
             // Steering is capped before dividing by mass, so a heavier body turns more slowly.
@@ -54,7 +54,7 @@ public class FleeNFear : MonoBehaviour
     }
 
     /// <summary>
-    /// Stateless form of Update: the desired velocity points from myTransform toward playerPos.
+    /// Stateless form of Update: the desired velocity points from playerPos toward myTransform.
     /// </summary>
     public static void Flee(Vector3 myTransform, Vector3 playerPos, float radius, Rigidbody rb, float maxVelocity, float maxForce, float maxSpeed)
     {
@@ -62,7 +62,7 @@ public class FleeNFear : MonoBehaviour
         {
             Vector3 currVelocity = rb.velocity;
 
-            Vector3 desiredVelo = Vector3.Normalize(playerPos - myTransform) * maxVelocity;
+            Vector3 desiredVelo = Vector3.Normalize(myTransform - playerPos) * maxVelocity;
 
             Vector3 steering = desiredVelo - currVelocity;
             steering = Vector3.ClampMagnitude(steering, maxForce);
@@ -76,7 +76,7 @@ public class FleeNFear : MonoBehaviour
     }
 
     /// <summary>
-    /// Same as Flee with the direction reversed: the push is away from playerPos.
+    /// Same as Flee with the direction reversed: the push is toward playerPos.
     /// </summary>
     public static void Seek(Vector3 myTransform, Vector3 playerPos, float radius, Rigidbody rb, float maxVelocity, float maxForce, float maxSpeed)
     {
@@ -84,7 +84,7 @@ public class FleeNFear : MonoBehaviour
         {
             Vector3 currVelocity = rb.velocity;
 
-            Vector3 desiredVelo = Vector3.Normalize(myTransform - playerPos) * maxVelocity;
+            Vector3 desiredVelo = Vector3.Normalize(playerPos - myTransform) * maxVelocity;
 
             Vector3 steering = desiredVelo - currVelocity;
             steering = Vector3.ClampMagnitude(steering, maxForce);

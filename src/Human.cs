@@ -18,7 +18,7 @@ public abstract class Human : MonoBehaviour
 
     public void Move(Vector3 movementVector)
     {
-        humanRigidBody.MovePosition(movementVector*movementSpeed*Time.deltaTime);
+        humanRigidBody.MovePosition(humanTransform.position + movementVector*movementSpeed*Time.deltaTime);
     }
 
     public virtual void Pounce(Vector3 targetPosition)

@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -92,6 +93,10 @@ public class GameTests
         Assert.True(input.animator.GetBool("IsRun") && player.GetComponentInChildren<ParticleSystem>().isPlaying);
         Program.Run("keys 0 0");
         Assert.False(input.animator.GetBool("IsRun") || player.GetComponentInChildren<ParticleSystem>().isPlaying);
+        typeof(Human).GetField("movementSpeed", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(player, 60f);
+        Vector3 at = player.transform.position;
+        player.Move(Vector3.right);
+        Assert.True(Vector3.Distance(at + Vector3.right, player.transform.position) < 0.001f);
     }
 
     [Fact]
@@ -207,7 +212,7 @@ public class GameTests
     }
 
     [Fact]
-    public void FleeNFearPushesTowardThePlayerWithinItsRadius()
+    public void FleeNFearPushesAwayFromThePlayerWithinItsRadius()
     {
         Engine.Reset();
         GameObject target = new GameObject("Target"), player = new GameObject("Player");
@@ -217,19 +222,21 @@ public class GameTests
         fear.targetOb = target;
         fear.playerOb = player;
         fear.radius = 10;
-        fear.maxVelocity = fear.maxSpeed = 4;
+        fear.maxVelocity = 4;
+        fear.maxForce = 2;
+        fear.maxSpeed = 10;
         Engine.Frame(1);
-        Assert.Equal(4, target.GetComponent<Rigidbody>().velocity.x, 3);
+        Assert.Equal(-6, target.GetComponent<Rigidbody>().velocity.x, 3);
         fear.radius = 1;
         Engine.Frame(1);
-        Assert.Equal(4, target.GetComponent<Rigidbody>().velocity.x, 3);
+        Assert.Equal(-6, target.GetComponent<Rigidbody>().velocity.x, 3);
 
         Rigidbody body = new GameObject("Body").AddComponent<Rigidbody>();
         FleeNFear.Flee(Vector3.zero, new Vector3(5, 0, 0), 10, body, 4, 0, 4);
         FleeNFear.Seek(Vector3.zero, new Vector3(0, 0, 5), 10, body, 4, 0, 4);
         FleeNFear.Seek(Vector3.zero, new Vector3(0, 0, 50), 10, body, 4, 0, 4);
         Engine.Frame(1);
-        Assert.Equal(new Vector3(4, 0, -4).ToString(), new Vector3(body.velocity.x, 0, body.velocity.z).ToString());
+        Assert.Equal(new Vector3(-4, 0, 4).ToString(), new Vector3(body.velocity.x, 0, body.velocity.z).ToString());
     }
 
     [Fact]
