@@ -37,7 +37,7 @@ public class AudioManager : MonoBehaviour
 
         audioSource = GetComponent<AudioSource>();
 
-        QueeAudioClip(introClip);
+        QueueAudioClip(introClip);
     }
     public static void PlayNextAudioClipNow()
     {
@@ -63,7 +63,7 @@ public class AudioManager : MonoBehaviour
         instance.audioSource.PlayOneShot(audioClip);
     }
 
-    public static void QueeAudioClip(AudioClip audioClip)
+    public static void QueueAudioClip(AudioClip audioClip)
     {
         instance.audioClips.Add(audioClip);
     }

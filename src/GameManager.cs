@@ -20,7 +20,7 @@ public class GameManager : MonoBehaviour
         Time.timeScale = 1f;
         // Needs an object named "Enemies"; each direct child is one person to hug.
         TotalPeopleHuggedToWin = GameObject.Find("Enemies").transform.childCount;
-        AudioManager.QueeAudioClip(AudioManager.instance.loopClip);
+        AudioManager.QueueAudioClip(AudioManager.instance.loopClip);
         CurrentTime = timeUntilLost;
         OnLoseEvent += EndNow;
         OnWinEvent += EndNow;
@@ -41,8 +41,8 @@ public class GameManager : MonoBehaviour
 
     public void EndNow()
     {
-        AudioManager.QueeAudioClip(AudioManager.instance.endClip);
-        AudioManager.QueeAudioClip(AudioManager.instance.introClip);
+        AudioManager.QueueAudioClip(AudioManager.instance.endClip);
+        AudioManager.QueueAudioClip(AudioManager.instance.introClip);
         OnLoseEvent -= EndNow;
         OnWinEvent -= EndNow;
     }

@@ -35,7 +35,7 @@ public class HumanInput : MonoBehaviour
             ProcessMouse();
         }
         Rotate();
-        Movememnt(MovementInput());
+        Movement(MovementInput());
     }
     
     void ProcessMouse()
@@ -97,14 +97,14 @@ public class HumanInput : MonoBehaviour
         return movementVector;
     }
 
-    void Movememnt(Vector3 movementvector)
+    void Movement(Vector3 movementVector)
     {
         // Each frame adds an impulse of 0.3 in the input direction.
-        movementvector.x = movementvector.x * 0.3f;
-        movementvector.z = movementvector.z * 0.3f;
-        movementvector.y = 0;
+        movementVector.x = movementVector.x * 0.3f;
+        movementVector.z = movementVector.z * 0.3f;
+        movementVector.y = 0;
 
-        movementvector = Vector3.ClampMagnitude(movementvector, 1f);
-        GetComponent<Rigidbody>().AddForce(movementvector, ForceMode.Impulse);
+        movementVector = Vector3.ClampMagnitude(movementVector, 1f);
+        GetComponent<Rigidbody>().AddForce(movementVector, ForceMode.Impulse);
     }
 }

@@ -49,7 +49,7 @@ public class GameTests
     public void MusicPlaysItsQueueInOrderAndPausesAndPlaysOneShots()
     {
         Assert.Equal("intro", Music.clip.name);
-        AudioManager.QueeAudioClip(AudioManager.instance.loopClip);
+        AudioManager.QueueAudioClip(AudioManager.instance.loopClip);
         Program.Run("wait 4.5");
         Assert.Equal("loop", Music.clip.name);
         AudioManager.Pause();
