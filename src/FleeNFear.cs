@@ -28,16 +28,16 @@ public class FleeNFear : MonoBehaviour
     void Update()
     {
         Vector3 playerPos = playerOb.transform.position;
-        Vector3 myTrans = targetOb.transform.position;
+        Vector3 myPosition = targetOb.transform.position;
 
         // Acts only within radius of the player; outside it no force is added.
-        if (Vector3.Distance(playerPos, myTrans) <= radius)
+        if (Vector3.Distance(playerPos, myPosition) <= radius)
         {
             currVelocity = targetOb.GetComponent<Rigidbody>().velocity;
 
             // Points from the player toward this object; Normalize gives zero when the two
             // positions coincide.
-            dVelocity = Vector3.Normalize(myTrans - playerPos) * maxVelocity;
+            dVelocity = Vector3.Normalize(myPosition - playerPos) * maxVelocity;
 
             steering = dVelocity - currVelocity;
             // Steering is capped before dividing by mass, so a heavier body turns more slowly.
@@ -54,15 +54,15 @@ public class FleeNFear : MonoBehaviour
     }
 
     /// <summary>
-    /// Stateless form of Update: the desired velocity points from playerPos toward myTransform.
+    /// Stateless form of Update: the desired velocity points from playerPos toward myPosition.
     /// </summary>
-    public static void Flee(Vector3 myTransform, Vector3 playerPos, float radius, Rigidbody rb, float maxVelocity, float maxForce, float maxSpeed)
+    public static void Flee(Vector3 myPosition, Vector3 playerPos, float radius, Rigidbody rb, float maxVelocity, float maxForce, float maxSpeed)
     {
-        if (Vector3.Distance(myTransform, playerPos) <= radius)
+        if (Vector3.Distance(myPosition, playerPos) <= radius)
         {
             Vector3 currVelocity = rb.velocity;
 
-            Vector3 desiredVelo = Vector3.Normalize(myTransform - playerPos) * maxVelocity;
+            Vector3 desiredVelo = Vector3.Normalize(myPosition - playerPos) * maxVelocity;
 
             Vector3 steering = desiredVelo - currVelocity;
             steering = Vector3.ClampMagnitude(steering, maxForce);
@@ -78,13 +78,13 @@ public class FleeNFear : MonoBehaviour
     /// <summary>
     /// Same as Flee with the direction reversed: the push is toward playerPos.
     /// </summary>
-    public static void Seek(Vector3 myTransform, Vector3 playerPos, float radius, Rigidbody rb, float maxVelocity, float maxForce, float maxSpeed)
+    public static void Seek(Vector3 myPosition, Vector3 playerPos, float radius, Rigidbody rb, float maxVelocity, float maxForce, float maxSpeed)
     {
-        if (Vector3.Distance(myTransform, playerPos) <= radius)
+        if (Vector3.Distance(myPosition, playerPos) <= radius)
         {
             Vector3 currVelocity = rb.velocity;
 
-            Vector3 desiredVelo = Vector3.Normalize(playerPos - myTransform) * maxVelocity;
+            Vector3 desiredVelo = Vector3.Normalize(playerPos - myPosition) * maxVelocity;
 
             Vector3 steering = desiredVelo - currVelocity;
             steering = Vector3.ClampMagnitude(steering, maxForce);

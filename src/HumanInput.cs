@@ -6,7 +6,7 @@ public class HumanInput : MonoBehaviour
     [SerializeField] ParticleSystem particle;
     
 
-    bool test;
+    bool isRunning;
 
     public delegate void PounceDelegate(Vector3 pos);
     public event PounceDelegate pounceEvent;
@@ -24,7 +24,7 @@ public class HumanInput : MonoBehaviour
 
         particle = GetComponentInChildren<ParticleSystem>();
 
-        test = false;
+        isRunning = false;
     }
 
     // Update is called once per frame
@@ -81,15 +81,15 @@ public class HumanInput : MonoBehaviour
         if (movementVector.magnitude != 0)
         {
             animator.SetBool("IsRun", true);
-            // test keeps the particles from restarting every frame while running.
-            if (!test)
+            // isRunning keeps the particles from restarting every frame while running.
+            if (!isRunning)
                 particle.Play();
-            test = true;
+            isRunning = true;
         }
         else
         {
             animator.SetBool("IsRun", false);
-            test = false;
+            isRunning = false;
             particle.Stop();
         }
             

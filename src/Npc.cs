@@ -45,15 +45,15 @@ public class Npc : Human
         {
             if (c.tag != "Player")
             {
-                Npc temp = c.GetComponent<Npc>();
-                if (temp != null && !temp.inHordList)
+                Npc npc = c.GetComponent<Npc>();
+                if (npc != null && !npc.inHordList)
                 {
                     // Set first so later overlaps, in this or another pounce, skip this Npc.
-                    temp.inHordList = true;
-                    temp.WanderReset();
-                    temp.StartCoroutine(temp.LerpColour());
+                    npc.inHordList = true;
+                    npc.WanderReset();
+                    npc.StartCoroutine(npc.LerpColour());
                     FindObjectOfType<GameManager>().TotalPeopleHugged++;
-                    myPlayer.horde.Add(temp);
+                    myPlayer.horde.Add(npc);
                 }
             }
         }

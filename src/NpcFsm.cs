@@ -153,12 +153,12 @@ public class NpcFsm : MonoBehaviour
         transform.rotation = Quaternion.Slerp(transform.rotation, Quaternion.LookRotation(yRotation), 0.2f);
     }
 
-    public void Flee(Vector3 myTransform, Vector3 playerPos, float radius, Rigidbody rb, float maxVelocity, float maxForce, float maxSpeed)
+    public void Flee(Vector3 myPosition, Vector3 playerPos, float radius, Rigidbody rb, float maxVelocity, float maxForce, float maxSpeed)
     {
         currVelocity = rb.velocity;
 
         // Points away from the player; Normalize gives zero if the positions coincide.
-        dVelocity = Vector3.Normalize(myTransform - playerPos) * maxVelocity;
+        dVelocity = Vector3.Normalize(myPosition - playerPos) * maxVelocity;
 
         fleeSteer = dVelocity - currVelocity;
         fleeSteer = Vector3.ClampMagnitude(fleeSteer, maxForce);
@@ -169,11 +169,11 @@ public class NpcFsm : MonoBehaviour
         rb.AddForce(fleeVelocity);
     }
 
-    public void Seek(Vector3 myTransform, Vector3 playerPos, float radius, Rigidbody rb, float maxVelocity, float maxForce, float maxSpeed)
+    public void Seek(Vector3 myPosition, Vector3 playerPos, float radius, Rigidbody rb, float maxVelocity, float maxForce, float maxSpeed)
     {
 
         seekCurrVelocity = rb.velocity;
-        seekDVelocity = Vector3.Normalize(playerPos - myTransform) * maxVelocity;
+        seekDVelocity = Vector3.Normalize(playerPos - myPosition) * maxVelocity;
 
         seekSteering = seekDVelocity - seekCurrVelocity;
         seekSteering = Vector3.ClampMagnitude(seekSteering, maxForce);

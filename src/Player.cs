@@ -23,9 +23,8 @@ public class Player : Human
 
     public override void Update()
     {
-        // IsNotGrounded returns true when the downward ray hits, so isGrounded is true on the
-        // ground, and the recruiting below runs only while airborne.
-        isGrounded = IsNotGrounded();
+        // The recruiting below runs only while airborne.
+        isGrounded = IsGrounded();
         if (!isGrounded)
         {
             // The same sphere that OnDrawGizmos draws.
@@ -35,15 +34,15 @@ public class Player : Human
             {
                 if (c.tag != "Player")
                 {
-                    Npc temp = c.GetComponent<Npc>();
+                    Npc npc = c.GetComponent<Npc>();
                     // The flag makes each Npc count toward TotalPeopleHugged only once.
-                    if (temp != null && !temp.inHordList)
+                    if (npc != null && !npc.inHordList)
                     {
-                        temp.inHordList = true;
-                        temp.WanderReset();
-                        temp.StartCoroutine(temp.LerpColour());
+                        npc.inHordList = true;
+                        npc.WanderReset();
+                        npc.StartCoroutine(npc.LerpColour());
                         gameManager.TotalPeopleHugged++;
-                        horde.Add(temp);
+                        horde.Add(npc);
                     }
                 }
             }
@@ -73,7 +72,7 @@ public class Player : Human
         Pounce(pos);
     }
 
-    bool IsNotGrounded()
+    bool IsGrounded()
     {
         float dist = humanCollider.bounds.extents.y;
         Debug.Log(dist);
