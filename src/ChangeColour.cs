@@ -32,8 +32,6 @@ public class ChangeColour : MonoBehaviour
         {
             percentage += 0.01f;
 
-            int temp = 0;
-
             for (int i = 0; i < rends.Length; i++)
             {
 
@@ -42,7 +40,6 @@ public class ChangeColour : MonoBehaviour
                     // Each step lerps from the already blended colour, so most of the change
                     // happens early.
                     rends[i].materials[j].color = Color.Lerp(rends[i].materials[j].color, new Color(255, 32, 32), percentage);
-                    temp++;
                 }
             }
 

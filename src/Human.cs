@@ -25,7 +25,7 @@ public abstract class Human : MonoBehaviour
     {
         Debug.Log(targetPosition);
         float g = Physics.gravity.magnitude;
-        float angle = 20 * Mathf.PI / 180;
+        float angle = 20 * Mathf.Deg2Rad;
         Vector3 targetPos = new Vector3(targetPosition.x , 0, targetPosition.z);
         targetPos = Vector3.ClampMagnitude(targetPos, 5f);
         Vector3 myPos = new Vector3(humanTransform.position.x, 0, humanTransform.position.z);

@@ -79,7 +79,7 @@ public class NpcFsm : MonoBehaviour
 
                 // Example with mass 1 at rest: desired 150 away from the player, steering 150, sum
                 // 300, capped to a force of 150.
-                Flee(transform.position, player.transform.position, 80, rb, 150, 150, 150);
+                Flee(transform.position, player.transform.position, enemyFleeRadius, rb, 150, 150, 150);
                 break;
             case NpcState.wandering:
                 WanderNow(rb, 20, transform, 23, 3, 26, rHit);
